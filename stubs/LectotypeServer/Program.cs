@@ -1,0 +1,68 @@
+// Stand-in for the selection server: answers ProdLib's online calls with its offline answers.
+using Galrarix.Api;
+using Galrarix.Json;
+using System;
+using System.Net;
+using System.Text.Json;
+using System.Text.Json.Serialization;
+using System.Threading;
+using System.Threading.Tasks;
+
+namespace Galrarix.Stubs
+{
+    public class LectotypeServer
+    {
+        public static void Main(string[] args)
+        {
+            ProdLib.LocalProdPath = args[1];
+            Start(args[0]);
+            Thread.Sleep(Timeout.Infinite);
+        }
+
+        /// <summary>
+        /// 在 prefix 上开始监听
+        /// </summary>
+        public static void Start(string prefix)
+        {
+            var listener = new HttpListener();
+            listener.Prefixes.Add(prefix);
+            listener.Start();
+            Task.Run(() =>
+            {
+                while (true)
+                {
+                    var context = listener.GetContext();
+                    var result = new MethodResult<object> { State = 1 };
+                    try
+                    {
+                        result.Data = Answer(context.Request);
+                    }
+                    catch (Exception e)
+                    {
+                        result.State = 0;
+                        result.ErrorMessage = e.Message;
+                    }
+                    // A failure leaves Data out: null can't be read as an int.
+                    JsonSerializer.Serialize(context.Response.OutputStream, result, new JsonSerializerOptions { DefaultIgnoreCondition = JsonIgnoreCondition.WhenWritingNull });
+                    context.Response.Close();
+                }
+            });
+        }
+
+        private static object Answer(HttpListenerRequest request)
+        {
+            var prodid = request.QueryString["prodid"];
+            ConfigEntity Body() => JsonSerializer.Deserialize<ConfigEntity>(request.InputStream, JsonSerializerOptions.Web);
+            return request.Url.Segments[^1].ToLowerInvariant() switch
+            {
+                "getbuyparams" => ProdLib.GetBuyParams(prodid, true),
+                "getproductversion" => ProdLib.GetProductVersion(prodid, true),
+                "getdbversion" => ProdLib.GetDbVersion(prodid, true),
+                "filterbuyparams" => ProdLib.FilterBuyParams(Body(), true),
+                "buildfeaturemodel" => ProdLib.BuildFeatureModel(Body(), true),
+                "buildstepmodel" => ProdLib.BuildStepModel(Body(), true),
+                _ => throw new Exception(request.Url.AbsolutePath)
+            };
+        }
+    }
+}
