@@ -12,6 +12,9 @@ namespace Galrarix.Stubs
 {
     public class LectotypeServer
     {
+        // A failure leaves Data out: null can't be read as an int.
+        private static readonly JsonSerializerOptions replyOptions = new JsonSerializerOptions { DefaultIgnoreCondition = JsonIgnoreCondition.WhenWritingNull };
+
         public static void Main(string[] args)
         {
             ProdLib.LocalProdPath = args[1];
@@ -42,8 +45,7 @@ namespace Galrarix.Stubs
                         result.State = 0;
                         result.ErrorMessage = e.Message;
                     }
-                    // A failure leaves Data out: null can't be read as an int.
-                    JsonSerializer.Serialize(context.Response.OutputStream, result, new JsonSerializerOptions { DefaultIgnoreCondition = JsonIgnoreCondition.WhenWritingNull });
+                    JsonSerializer.Serialize(context.Response.OutputStream, result, replyOptions);
                     context.Response.Close();
                 }
             });
