@@ -41,7 +41,7 @@ namespace Galrarix.Api
             else
             {
                 // The product id goes into the query string as given, without encoding.
-                var methodResult = Galrarix.Net.WebAPI.Get<MethodResult<ProductParams>>($"{DownServerApiUrl}/api/lectotype/GetBuyParams?prodid={prodid}");
+                var methodResult = Galrarix.Net.WebAPI.Get<MethodResult<ProductParams>>($"{DownServerApiUrl}api/lectotype/GetBuyParams?prodid={prodid}");
                 // Only State 0 counts as failure; any other value is treated as success and Data
                 // is returned as sent.
                 if (methodResult.State == 0)

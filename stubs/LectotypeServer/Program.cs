@@ -55,7 +55,8 @@ namespace Galrarix.Stubs
         {
             var prodid = request.QueryString["prodid"];
             ConfigEntity Body() => JsonSerializer.Deserialize<ConfigEntity>(request.InputStream, JsonSerializerOptions.Web);
-            return request.Url.Segments[^1].ToLowerInvariant() switch
+            // Routes on the whole path, as the server does.
+            return request.Url.AbsolutePath.ToLowerInvariant().Replace("/api/lectotype/", "") switch
             {
                 "getbuyparams" => ProdLib.GetBuyParams(prodid, true),
                 "getproductversion" => ProdLib.GetProductVersion(prodid, true),
